@@ -1,0 +1,151 @@
+namespace RecorderBase
+{
+    using System;
+    using System.Diagnostics;
+    using System.Drawing;
+    using System.Globalization;
+    using System.Resources;
+    using System.Threading;
+    using FrameRecorder;
+    using StateChangingEvents;
+
+    /// <summary>
+    /// An abstract base class for all recorder states
+    /// </summary>
+    internal abstract class FrameRecorderBase : IFrameRecorderMethods
+    {
+        /// <summary>
+        /// The underlying <see cref="IFrameRecorder"/> implementation
+        /// </summary>
+        protected IFrameRecorder recorder;
+        
+        /// <summary>
+        /// Called when a state change occurs
+        /// </summary>
+        private EventHandler<StateChangingEventArgs> stateChanging;
+        /// <summary>
+        /// Gets the current state type
+        /// </summary>
+        public abstract RecorderState GetCurrentState();
+        /// <summary>
+        /// Adds a handler that is called when the recorder state changes.
+        /// </summary>
+        public void AddStateChangingHandler(EventHandler<StateChangingEventArgs> value)
+		{
+			EventHandler<StateChangingEventArgs> eventHandler = this.stateChanging;
+			EventHandler<StateChangingEventArgs> eventHandler2;
+			do
+			{
+				eventHandler2 = eventHandler;
+				EventHandler<StateChangingEventArgs> value2 = (EventHandler<StateChangingEventArgs>)Delegate.Combine(eventHandler2, value);
+				eventHandler = Interlocked.CompareExchange<EventHandler<StateChangingEventArgs>>(ref this.stateChanging, value2, eventHandler2);
+			}
+			while (eventHandler != eventHandler2);
+		}
+        /// <summary>
+        /// Removes a handler that is called when the recorder state changes.
+        /// </summary>
+        public void RemoveStateChangingHandler(EventHandler<StateChangingEventArgs> value)
+		{
+			EventHandler<StateChangingEventArgs> eventHandler = this.stateChanging;
+			EventHandler<StateChangingEventArgs> eventHandler2;
+			do
+			{
+				eventHandler2 = eventHandler;
+				EventHandler<StateChangingEventArgs> value2 = (EventHandler<StateChangingEventArgs>)Delegate.Remove(eventHandler2, value);
+				eventHandler = Interlocked.CompareExchange<EventHandler<StateChangingEventArgs>>(ref this.stateChanging, value2, eventHandler2);
+			}
+			while (eventHandler != eventHandler2);
+		}
+
+        /// <inheritdoc />
+        public virtual void StartRecording(string outputFileName, double frameRate) 
+        {
+            throw new InvalidOperationException(GetExceptionMessage());
+        }
+
+        /// <inheritdoc />
+        public virtual void StartRecording(string outputFileName, double frameRate, Image videoCaptionImage) 
+        {
+            throw new InvalidOperationException(GetExceptionMessage());
+        }
+
+        /// <inheritdoc />
+        public virtual void StartRecording(string outputFileName, double frameRate, Image videoCaptionImage, DateTime overlayStartTimeTag) 
+        {
+            throw new InvalidOperationException(GetExceptionMessage());
+        }
+
+        /// <inheritdoc />
+        public virtual void RecordFrame(Image frame) 
+        {
+            throw new InvalidOperationException(GetExceptionMessage());
+        }
+
+        /// <inheritdoc />
+        public virtual void RecordFrame(Image frame, DateTime overlayTimeTag) 
+        {
+            throw new InvalidOperationException(GetExceptionMessage());
+        }
+
+        /// <inheritdoc />
+        public virtual void RecordFrame(IVideoSample videoSample) 
+        {
+            throw new InvalidOperationException(GetExceptionMessage());
+        }
+        
+        /// <inheritdoc />
+        public virtual void RecordAudio(AudioSample audioSample)
+        {
+            throw new InvalidOperationException(GetExceptionMessage());
+        }
+
+        /// <inheritdoc />
+        public virtual void StopRecording() 
+        {
+            throw new InvalidOperationException(GetExceptionMessage());
+        }
+
+        /// <summary>
+        /// Called when the underlying recorder has started recording
+        /// </summary>
+        public virtual void OnRecordingStarted() 
+        {
+            throw new InvalidOperationException(GetExceptionMessage());
+        }
+
+        /// <summary>
+        /// Releases the underlying recorder
+        /// </summary>
+        public virtual void ReleaseRecorder() 
+        {
+            throw new InvalidOperationException(GetExceptionMessage());
+        }
+
+        /// <inheritdoc />
+        public virtual void Dispose() 
+        {
+            throw new InvalidOperationException(GetExceptionMessage());
+        }
+
+        /// <summary>
+        /// Notify the registered handlers of a state change
+        /// </summary>
+        /// <param name="sender">The sender of the event</param>
+        /// <param name="e">Arguments for the event</param>
+        protected void RaiseStateChanging(object sender, StateChangingEventArgs e) 
+        {
+            if(this.stateChanging != null) 
+                this.stateChanging(sender, e);
+        }
+
+        /// <summary>
+        /// Gets a message for the <see cref="InvalidOperationException"/>
+        /// </summary>
+        /// <returns>The formatted exception message.</returns>
+        private string GetExceptionMessage() 
+        {
+            return String.Format(CultureInfo.CurrentCulture, Errors.OperationOnlyAllowedInSpecificState, new StackTrace().GetFrame(1).GetMethod().Name, GetType());
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace FrameRecorder
+{
+    public enum RecorderState
+    {
+        None,
+        Idle,
+        Starting,
+        Recording,
+        Stopping,
+        Disposing
+    }
+}
