@@ -277,7 +277,7 @@ namespace FrameRecorder
 
         private void NetworkChange_NetworkAvailabilityChanged(object sender, NetworkAvailabilityEventArgs e)
         {
-            m_StopRecordingBecauseOfNetworkFailure = !e.IsAvailable && IsNetworkPath(m_RecordingFilePath);
+            m_RecordingPausedDuringNetworkFailureBecauseOfAudio = m_StopRecordingBecauseOfNetworkFailure = !e.IsAvailable && IsNetworkPath(m_RecordingFilePath);
         }
 
         private static bool IsNetworkPath(string path)

@@ -5,7 +5,7 @@ namespace FrameRecorder
     /// <summary>
     /// Provides data for the <see cref="IFrameRecorder.RecordingCompleted"/> event
     /// </summary>
-    public sealed class RecordingCompletedEventArgs : EventArgs 
+    public sealed partial class RecordingCompletedEventArgs : EventArgs 
     {
         /// <summary>
         /// The name of the recording file

@@ -11,7 +11,7 @@ namespace FrameRecorder
         /// <returns>An instance of IFrameRecorder.</returns>
         public IFrameRecorder CreateFrameRecorder(IRecordingSettings settings)
         {
-            return new FrameRecorder(settings);
+            return new FrameRecorderUsingFFmpeg(settings);
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using System;
 
 namespace FrameRecorder
 {
-    public class RecordingCompletedEventArgs : EventArgs
+    public partial class RecordingCompletedEventArgs : EventArgs
     {
         private string _filePath;
         private int _elapsedTime;
