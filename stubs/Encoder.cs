@@ -72,6 +72,9 @@ namespace Video
         public Boolean Open(String outputFile, VideoFormat videoFormat, Int32 width, Int32 height, Int32 frameRate, Int32 bitRate,
             AudioFormat audioFormat, Int32 sampleRate, Int32 channels, Int32 bitsPerSample)
         {
+            // H.264 in 4:2:0, as ffmpeg writes it, takes only even sizes.
+            if (width % 2 != 0 || height % 2 != 0)
+                return false;
             File.Create(outputFile).Dispose();
             this.outputFile = this.videoFile = outputFile;
             this.width = width;

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -36,6 +37,32 @@ namespace FrameRecorder.Tests
 
                 var file = Recording.Record(recorder, Recording.NewFile(), 3).RecordingFileName;
                 Assert.NotNull(Recording.Stream(file, "video"));
+            }
+        }
+
+        [Theory]
+        [InlineData(false, 160)]
+        [InlineData(true, 161)]
+        public void AFileTheEncoderCannotOpenFails(Boolean directoryExists, Int32 width)
+        {
+            var directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            if (directoryExists)
+                Directory.CreateDirectory(directory);
+            using (var recorder = new Factory().CreateFrameRecorder(new TestSettings()))
+            {
+                var failed = new TaskCompletionSource<RecordingFailedEventArgs>();
+                var completed = false;
+                recorder.RecordingFailed += (sender, e) => failed.TrySetResult(e);
+                recorder.RecordingCompleted += (sender, e) => completed = true;
+
+                recorder.StartRecording(Path.Combine(directory, "out.mp4"), Recording.FrameRate, new Bitmap(width, 120));
+
+                Assert.True(failed.Task.Wait(10000));
+                Assert.Equal(RecordingFailureReason.Unknown, failed.Task.Result.Reason);
+                Assert.Equal(directory, failed.Task.Result.DirectoryPath);
+                recorder.StopRecording();
+                Thread.Sleep(200);
+                Assert.False(completed);
             }
         }
 

@@ -168,6 +168,8 @@ namespace FrameRecorder
                             try
                             {
                                 InitilaizeVideoEncoder(m_Encoder, filePath, currentFrame.Size, (Int32)m_RecordingFrameRate, Encoder.VideoFormat.H264, CalculateBitRate(), Encoder.AudioFormat.Pcm, Settings.SampleRate, Settings.Channels, Settings.BitsPerSample);
+                                if (!m_VideoEncoderInitialized)
+                                    throw new System.IO.IOException("The video encoder could not open " + filePath);
                             }
                             catch (System.IO.IOException)
                             {
@@ -191,7 +193,9 @@ namespace FrameRecorder
                                     return;
                                 }
 
-                                throw;
+                                // Notify FrameRecorder_RecordingFailed
+                                OnRecordingFailed(new RecordingFailedEventArgs(directoryPath, RecordingFailureReason.Unknown));
+                                return;
                             }
                             // Set the intial video timestamp
                             m_InitialVideoTimeStamp = currentVideoSample.TimeStamp;

@@ -143,11 +143,12 @@ namespace FrameRecorder
         }
 
         /// <summary>
-        /// Tells the current state that the wrapped recorder has started recording
+        /// Tells the current state that the wrapped recorder has started recording, unless the recording has already failed
         /// </summary>
         private void OnRecordingStarted(object sender, RecordingStartedEventArgs e)
         {
-            this.state.OnRecordingStarted();
+            if (this.state.GetCurrentState() == RecorderState.Starting)
+                this.state.OnRecordingStarted();
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace FrameRecorder
         [PreserveSig]
         int put_Bitmap(IntPtr pixelData);
         [PreserveSig]
-        int get_MediaSubType(Guid mediaSubtype);
+        int get_MediaSubType(ref Guid mediaSubtype);
         [PreserveSig]
         int put_MediaSubType(Guid mediaSubtype);
     }
