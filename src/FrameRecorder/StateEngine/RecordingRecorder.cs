@@ -1,4 +1,4 @@
-namespace Y9r8qM2ey3IEprcTcK
+namespace RecordingRecorders
 {
     using System;
     using System.Drawing;

@@ -3,9 +3,9 @@ namespace StartingRecorders
     using DisposingRecorders;
     using FrameRecorder;
     using RecorderBase;
+    using RecordingRecorders;
     using StateChangingEvents;
     using StoppingRecorders;
-    using Y9r8qM2ey3IEprcTcK;
 
     /// <summary>
     /// The implementation of the <see cref="RecorderState.Starting"/> state
