@@ -91,8 +91,8 @@ namespace FrameRecorder
         /// <param name="filePath">File name with path to save the recording to</param>
         /// <param name="recordingFrameRate">The recording frame rate of the video.</param>
         /// <param name="initialFrame">The intial frame <see cref="Image"/> to write to the video.</param>
-        /// <param name="initialTimeSpan">The initial <see cref="DateTime"/> at which <paramref name="initialFrame" /> is produced.</param>
-        public void StartRecording(String filePath, Double recordingFrameRate, Image initialFrame, DateTime initialTimeSpan)
+        /// <param name="initialTimeStamp">The initial <see cref="DateTime"/> at which <paramref name="initialFrame" /> is produced.</param>
+        public void StartRecording(String filePath, Double recordingFrameRate, Image initialFrame, DateTime initialTimeStamp)
         {
             if (String.IsNullOrEmpty(filePath))
                 throw new ArgumentNullException("filePath");
@@ -105,7 +105,7 @@ namespace FrameRecorder
             // Add the initial frame
             if (initialFrame != null)
             {
-                this.m_VideoSamples.Enqueue(new VideoSample(((Bitmap)initialFrame).CreateDeepCopy(), initialTimeSpan));
+                this.m_VideoSamples.Enqueue(new VideoSample(((Bitmap)initialFrame).CreateDeepCopy(), initialTimeStamp));
                 // We added a new video sample, signal the m_NewVideoSampleAvailable event, to notify the thread that it can process the sample.
                 this.m_NewVideoSampleAvailable.Set();
             }
@@ -281,7 +281,7 @@ namespace FrameRecorder
 
         private void NetworkChange_NetworkAvailabilityChanged(object sender, NetworkAvailabilityEventArgs e)
         {
-            m_RecordingPausedDuringNetworkFailureBecauseOfAudio = m_StopRecordingBecauseOfNetworkFailure = !e.IsAvailable && IsNetworkPath(m_RecordingFilePath);
+            m_AudioRecordingPausedDuringNetworkFailure = m_StopRecordingBecauseOfNetworkFailure = !e.IsAvailable && IsNetworkPath(m_RecordingFilePath);
         }
 
         private static bool IsNetworkPath(string path)
@@ -329,7 +329,7 @@ namespace FrameRecorder
 
         private bool AudioSampleReceived()
         {
-            return m_AudioSamples.Count > 0 && !m_RecordingPausedDuringNetworkFailureBecauseOfAudio && Settings.IncludeAudio;
+            return m_AudioSamples.Count > 0 && !m_AudioRecordingPausedDuringNetworkFailure && Settings.IncludeAudio;
         }
 
         private void ForceCleanup()
@@ -370,12 +370,12 @@ namespace FrameRecorder
         /// Current recording
         /// </summary>
         /// <param name="frame">Image frame</param>
-        /// <param name="dateTimeSpan"><see cref="DateTime"/> at which <paramref name="frame"/> is produced.</param>
-        public void RecordFrame(Image frame, DateTime dateTimeSpan)
+        /// <param name="timeStamp"><see cref="DateTime"/> at which <paramref name="frame"/> is produced.</param>
+        public void RecordFrame(Image frame, DateTime timeStamp)
         {
             if (frame == null)
                 throw new ArgumentNullException("frame");
-            RecordFrame(new VideoSample(frame, dateTimeSpan));
+            RecordFrame(new VideoSample(frame, timeStamp));
         }
 
         /// <summary>
@@ -418,7 +418,7 @@ namespace FrameRecorder
         public void RecordAudio(AudioSample audioSample)
         {
             // Skip recording if we cannot save the file on network because of disconnection.
-            if (m_RecordingPausedDuringNetworkFailureBecauseOfAudio)
+            if (m_AudioRecordingPausedDuringNetworkFailure)
                 return;
 
             // Make sure the audio_sample is not null
@@ -426,7 +426,7 @@ namespace FrameRecorder
                 throw new ArgumentNullException("audioSample");
             this.m_AudioSamples.Enqueue(audioSample);
             // We added a new audio sample, signal the AutoResetEvent, to notify the thread that it can process the sample
-            if(!m_RecordingPausedDuringNetworkFailureBecauseOfAudio)
+            if(!m_AudioRecordingPausedDuringNetworkFailure)
                 this.m_AudioSampleReceived.Set();
         }
 
@@ -708,7 +708,7 @@ namespace FrameRecorder
         /// <summary>
         /// Flag for pausing audio recording during a network connection failure.
         /// </summary>
-        private Boolean m_RecordingPausedDuringNetworkFailureBecauseOfAudio;
+        private Boolean m_AudioRecordingPausedDuringNetworkFailure;
 
         private EventHandler<RecordingStartedEventArgs> m_RecordingStarted;
 

@@ -65,13 +65,13 @@ namespace RecorderBase
         }
 
         /// <inheritdoc />
-        public virtual void StartRecording(string outputFileName, double frameRate, Image videoCaptionImage) 
+        public virtual void StartRecording(string outputFileName, double frameRate, Image initialFrame) 
         {
             throw new InvalidOperationException(GetExceptionMessage());
         }
 
         /// <inheritdoc />
-        public virtual void StartRecording(string outputFileName, double frameRate, Image videoCaptionImage, DateTime overlayStartTimeTag) 
+        public virtual void StartRecording(string outputFileName, double frameRate, Image initialFrame, DateTime initialTimeStamp) 
         {
             throw new InvalidOperationException(GetExceptionMessage());
         }
@@ -83,7 +83,7 @@ namespace RecorderBase
         }
 
         /// <inheritdoc />
-        public virtual void RecordFrame(Image frame, DateTime overlayTimeTag) 
+        public virtual void RecordFrame(Image frame, DateTime timeStamp) 
         {
             throw new InvalidOperationException(GetExceptionMessage());
         }

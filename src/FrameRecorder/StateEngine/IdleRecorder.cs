@@ -34,19 +34,19 @@ namespace IdleRecorders
         }
 
         /// <inheritdoc />
-        public override void StartRecording(string outputFileName, double frameRate, Image videoCaptionImage) 
+        public override void StartRecording(string outputFileName, double frameRate, Image initialFrame) 
         {
             RaiseStateChanging(this, new StateChangingEventArgs(new StartingRecorder(this.recorder)));
             
-            ((IFrameRecorderMethods)this.recorder).StartRecording(outputFileName, frameRate, videoCaptionImage);
+            ((IFrameRecorderMethods)this.recorder).StartRecording(outputFileName, frameRate, initialFrame);
         }
 
         /// <inheritdoc />
-        public override void StartRecording(string outputFileName, double frameRate, Image videoCaptionImage, DateTime overlayStartTimeTag) 
+        public override void StartRecording(string outputFileName, double frameRate, Image initialFrame, DateTime initialTimeStamp) 
         {
             RaiseStateChanging(this, new StateChangingEventArgs(new StartingRecorder(this.recorder)));
 
-            ((IFrameRecorderMethods)this.recorder).StartRecording(outputFileName, frameRate, videoCaptionImage, overlayStartTimeTag);
+            ((IFrameRecorderMethods)this.recorder).StartRecording(outputFileName, frameRate, initialFrame, initialTimeStamp);
         }
         
         /// <inheritdoc />

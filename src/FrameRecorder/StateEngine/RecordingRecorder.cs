@@ -51,9 +51,9 @@ namespace RecordingRecorders
         }
 
         /// <inheritdoc />
-        public override void RecordFrame(Image frame , DateTime overlayTimeTag) 
+        public override void RecordFrame(Image frame , DateTime timeStamp) 
         {
-            ((IFrameRecorderMethods)this.recorder).RecordFrame(frame, overlayTimeTag);
+            ((IFrameRecorderMethods)this.recorder).RecordFrame(frame, timeStamp);
         }
 
         /// <inheritdoc />
