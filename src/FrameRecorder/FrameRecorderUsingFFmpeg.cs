@@ -211,7 +211,7 @@ namespace FrameRecorder
                                 if (m_StopRecordingBecauseOfNetworkFailure)
                                     throw new NetworkInformationException();
                                 // Encode Video
-                                m_Encoder.Encode(videoTimeStamp, (Bitmap)currentFrame, null);
+                                m_Encoder.Encode(videoTimeStamp, currentFrame, null);
 
                                 // Save any audio samples in queue
                                 if (AudioSampleReceived())

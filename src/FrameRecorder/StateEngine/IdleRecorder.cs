@@ -38,7 +38,7 @@ namespace IdleRecorders
         {
             RaiseStateChanging(this, new StateChangingEventArgs(new StartingRecorder(this.recorder)));
             
-            ((IFrameRecorderMethods)this.recorder).StartRecording(outputFileName, frameRate, initialFrame);
+            this.recorder.StartRecording(outputFileName, frameRate, initialFrame);
         }
 
         /// <inheritdoc />
@@ -46,7 +46,7 @@ namespace IdleRecorders
         {
             RaiseStateChanging(this, new StateChangingEventArgs(new StartingRecorder(this.recorder)));
 
-            ((IFrameRecorderMethods)this.recorder).StartRecording(outputFileName, frameRate, initialFrame, initialTimeStamp);
+            this.recorder.StartRecording(outputFileName, frameRate, initialFrame, initialTimeStamp);
         }
         
         /// <inheritdoc />

@@ -47,19 +47,19 @@ namespace RecordingRecorders
         /// <inheritdoc />
         public override void RecordFrame(Image frame) 
         {
-            ((IFrameRecorderMethods)this.recorder).RecordFrame(frame);
+            this.recorder.RecordFrame(frame);
         }
 
         /// <inheritdoc />
         public override void RecordFrame(Image frame , DateTime timeStamp) 
         {
-            ((IFrameRecorderMethods)this.recorder).RecordFrame(frame, timeStamp);
+            this.recorder.RecordFrame(frame, timeStamp);
         }
 
         /// <inheritdoc />
         public override void RecordFrame(IVideoSample videoSample) 
         {
-            ((IFrameRecorderMethods)this.recorder).RecordFrame(videoSample);
+            this.recorder.RecordFrame(videoSample);
         }
         
         /// <inheritdoc />
