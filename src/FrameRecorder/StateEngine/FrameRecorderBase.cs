@@ -32,30 +32,30 @@ namespace RecorderBase
         /// </summary>
         public void AddStateChangingHandler(EventHandler<StateChangingEventArgs> value)
 		{
-			EventHandler<StateChangingEventArgs> eventHandler = this.stateChanging;
-			EventHandler<StateChangingEventArgs> eventHandler2;
+			EventHandler<StateChangingEventArgs> currentHandler = this.stateChanging;
+			EventHandler<StateChangingEventArgs> expectedHandler;
 			do
 			{
-				eventHandler2 = eventHandler;
-				EventHandler<StateChangingEventArgs> value2 = (EventHandler<StateChangingEventArgs>)Delegate.Combine(eventHandler2, value);
-				eventHandler = Interlocked.CompareExchange<EventHandler<StateChangingEventArgs>>(ref this.stateChanging, value2, eventHandler2);
+				expectedHandler = currentHandler;
+				EventHandler<StateChangingEventArgs> combinedHandler = (EventHandler<StateChangingEventArgs>)Delegate.Combine(expectedHandler, value);
+				currentHandler = Interlocked.CompareExchange<EventHandler<StateChangingEventArgs>>(ref this.stateChanging, combinedHandler, expectedHandler);
 			}
-			while (eventHandler != eventHandler2);
+			while (currentHandler != expectedHandler);
 		}
         /// <summary>
         /// Removes a handler that is called when the recorder state changes.
         /// </summary>
         public void RemoveStateChangingHandler(EventHandler<StateChangingEventArgs> value)
 		{
-			EventHandler<StateChangingEventArgs> eventHandler = this.stateChanging;
-			EventHandler<StateChangingEventArgs> eventHandler2;
+			EventHandler<StateChangingEventArgs> currentHandler = this.stateChanging;
+			EventHandler<StateChangingEventArgs> expectedHandler;
 			do
 			{
-				eventHandler2 = eventHandler;
-				EventHandler<StateChangingEventArgs> value2 = (EventHandler<StateChangingEventArgs>)Delegate.Remove(eventHandler2, value);
-				eventHandler = Interlocked.CompareExchange<EventHandler<StateChangingEventArgs>>(ref this.stateChanging, value2, eventHandler2);
+				expectedHandler = currentHandler;
+				EventHandler<StateChangingEventArgs> remainingHandler = (EventHandler<StateChangingEventArgs>)Delegate.Remove(expectedHandler, value);
+				currentHandler = Interlocked.CompareExchange<EventHandler<StateChangingEventArgs>>(ref this.stateChanging, remainingHandler, expectedHandler);
 			}
-			while (eventHandler != eventHandler2);
+			while (currentHandler != expectedHandler);
 		}
 
         /// <inheritdoc />
